@@ -1,0 +1,9 @@
+namespace Domain.Models
+{
+    public enum CloudDataType
+    {
+        Unknown,
+        Feedback,
+        ErrorReport
+    }
+}

@@ -1,0 +1,8 @@
+namespace Domain.Models
+{
+    public enum DetectionAction
+    {
+        Quarantine,
+        Delete
+    }
+}

@@ -1,0 +1,9 @@
+namespace Domain.Models
+{
+    public enum ProtectionState
+    {
+        PCClean,
+        ActionRequired,
+        ScanRequired
+    }
+}

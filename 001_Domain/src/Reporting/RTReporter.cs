@@ -1,0 +1,9 @@
+namespace Domain.Reporting
+{
+    public class RTReporter
+    {
+        public RTReporter()
+        {
+        }
+    }
+}
