@@ -75,7 +75,7 @@ namespace Domain.Reporting
                 string reportFilePath = Path.Combine(reportDirectoryPath, scanReport.Id + ".json");
                 Logger.Debug("Scan report file path: {0}", reportFilePath);
 
-                using (var fileStream = Utils.CreateFile(reportFilePath))
+                using (var fileStream = Common.Helpers.Utils.CreateFile(reportFilePath))
                 using (var streamWriter = new StreamWriter(fileStream))
                 {
                     var reportSerializer = new JsonSerializer();
