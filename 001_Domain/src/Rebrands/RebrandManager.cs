@@ -183,7 +183,7 @@ namespace Domain.Rebrands
 
             public static Bitmap BrandBadgeImage
             {
-                get { return (Bitmap)resourceManager.GetObject(AppConfig.Settings.Theme ? "imgBrandBadge-DM" : "imgBrandBadge"); }
+                get { return (Bitmap)resourceManager.GetObject(AppConfig.Settings.Theme ? "imgBrandBadge_DM" : "imgBrandBadge"); }
             }
 
             public static Bitmap PCImage
@@ -213,7 +213,7 @@ namespace Domain.Rebrands
 
             public static Bitmap AboutImage
             {
-                get { return (Bitmap)resourceManager.GetObject(AppConfig.Settings.Theme ? "imgAbout-DM" : "imgAbout"); }
+                get { return (Bitmap)resourceManager.GetObject(AppConfig.Settings.Theme ? "imgAbout_DM" : "imgAbout"); }
             }
 
             public static bool DarkModeDefault
