@@ -83,6 +83,7 @@ namespace Domain.Update
 
 				OnUpdateAvailable(new UpdateAvailableArgs {
 					Forced = latestVersionInfo.Forced,
+					LatestVersion = latestVersionInfo.LatestVersion,
 					DownloadURL = latestVersionInfo.SetupUrl,
 					Params = latestVersionInfo.Params
 				});
@@ -95,6 +96,7 @@ namespace Domain.Update
 				{
 					OnUpdateAvailable(new UpdateAvailableArgs {
 						Forced = latestVersionInfo.Forced,
+						LatestVersion = latestVersionInfo.LatestVersion,
 						DownloadURL = latestVersionInfo.SetupUrl,
 						Params = latestVersionInfo.Params
 					});
