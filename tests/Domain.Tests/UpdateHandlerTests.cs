@@ -65,7 +65,7 @@ namespace Domain.Tests
         [Fact]
         public void NoNewerVersionIsNotAnUpdate()
         {
-            handler.CheckUpdate(Latest(Common.Helpers.Utils.GetVersionString()));
+            handler.CheckUpdate(Latest("0.99.9.9"));
 
             Assert.True(notAvailable);
             Assert.Null(available);
