@@ -27,7 +27,7 @@ namespace Common.Extensions
             Stream stream = exception.Response.GetResponseStream();
             using (MemoryStream memoryStream = new MemoryStream())
             {
-                // The stream is read again for each call, so it starts where the last call began.
+                // Rewind, so that a second call (GetStringResponse after GetRawResponse) reads the response again.
                 if (stream.CanSeek)
                     stream.Position = 0;
 
