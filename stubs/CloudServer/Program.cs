@@ -31,7 +31,7 @@ namespace CloudServer
         /// <summary>
         /// Starts answering on the port, in the background.
         /// </summary>
-        public static HttpListener Start(int port, string folder)
+        public static void Start(int port, string folder)
         {
             var listener = new HttpListener();
             listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
@@ -52,7 +52,6 @@ namespace CloudServer
                     context.Response.Close();
                 }
             }) { IsBackground = true }.Start();
-            return listener;
         }
 
         private static void Answer(HttpListenerContext context, string folder)

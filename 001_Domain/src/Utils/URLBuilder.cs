@@ -1,3 +1,4 @@
+using Common.Extensions;
 using Domain.Configuration;
 using Domain.License;
 using System;
@@ -23,7 +24,7 @@ namespace Domain.Utils
         /// </summary>
         public static string AddActivationKey(string url, string key)
         {
-            return string.IsNullOrEmpty(key) ? url : AddParameter(url, "lkey", Uri.EscapeDataString(key));
+            return key.IsNullOrEmpty() ? url : AddParameter(url, "lkey", Uri.EscapeDataString(key));
         }
 
         /// <summary>
