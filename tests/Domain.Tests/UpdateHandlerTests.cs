@@ -73,10 +73,11 @@ namespace Domain.Tests
         }
 
         [Fact]
-        public void AWrongMD5FailsVerificationOnDownloadAndOnDisk()
+        public void AWrongMD5FailsVerificationOnDownloadAndOnDiskAndIsNotRun()
         {
-            handler.CheckUpdate(Latest("99.0.0.0", token: "0123456789abcdef0123456789abcdef"));
+            handler.CheckUpdate(Latest("99.0.0.0", forced: true, token: "0123456789abcdef0123456789abcdef"));
             Assert.True(failed.IsVerificationError);
+            Assert.Equal(1, handler.Update());
 
             failed = null;
             handler.CheckUpdate(Latest("99.0.0.0", token: "0123456789abcdef0123456789abcdef"));

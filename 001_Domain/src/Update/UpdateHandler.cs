@@ -144,6 +144,13 @@ namespace Domain.Update
 				return NO_FORCE_UPDATE_CODE;
 			}
 
+			if (!VerifyUpdate(versionInfo))
+			{
+				Logger.Error("Setup file could not be verified. Update is not run. LatestVersion: {0}", versionInfo.LatestVersion);
+
+				return UPDATE_FAILED_CODE;
+			}
+
 			Logger.Info("Updating.... CurrentVersion: {0} - LatestVersion: {1} - Parameters: {2}", Common.Helpers.Utils.GetVersionString(), versionInfo.LatestVersion, versionInfo.Params);
 
 			if (byUser)
