@@ -97,7 +97,7 @@ namespace Domain.Tests
             Assert.Equal(0, handler.Update());
             Assert.Equal("/S /norestart", WaitForSetupArgs("99.0.0.1"));
 
-            Environment.CurrentDirectory = baseDir;
+            Environment.CurrentDirectory = Path.GetTempPath();
             handler.CleanTempUpdateFiles();
             Assert.Equal(new[] { Path.Combine(dataDir, "99.0.0.1.exe.args") }, Directory.GetFiles(dataDir));
             Assert.Equal(2, handler.Update());

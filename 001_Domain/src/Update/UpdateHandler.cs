@@ -187,7 +187,7 @@ namespace Domain.Update
 			{
 				Logger.Info("Cleaning temporary update files...");
 
-				var dataFolderPath = Path.Combine(Environment.CurrentDirectory, "data");
+				var dataFolderPath = Path.Combine(Application.BaseDirectoryPath, "data");
 				var files = Directory.GetFiles(dataFolderPath);
 				Logger.Info("There are {0} file(s) in temporary data directory.", files.Count());
 
