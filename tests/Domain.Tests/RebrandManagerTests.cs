@@ -33,15 +33,17 @@ namespace Domain.Tests
             }
         }
 
-        [Fact]
-        public void AnUnknownPartnerFallsBackTo186()
+        [Theory]
+        [InlineData("{ \"Global\": { \"PartnerId\": 999 } }")]
+        [InlineData("")]
+        public void AnUnknownPartnerOrAnEmptySettingsFileFallsBackTo186(string settings)
         {
             // The brand is read once a process, so an unknown partner is configured in an AppDomain of its own.
             string dir = Path.Combine(Path.GetTempPath(), "partner999-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
                 File.Copy(dll, Path.Combine(dir, Path.GetFileName(dll)));
-            File.WriteAllText(Path.Combine(dir, "settings.json"), "{ \"Global\": { \"PartnerId\": 999 } }");
+            File.WriteAllText(Path.Combine(dir, "settings.json"), settings);
 
             AppDomain domain = AppDomain.CreateDomain("partner999", null, new AppDomainSetup { ApplicationBase = dir });
             try

@@ -49,7 +49,7 @@ namespace Domain.Configuration
             }
 
             Logger.Debug("Loading settings file. Path: {0}", settingsFilePath);
-            return JsonConvert.DeserializeObject<SettingsFile>(File.ReadAllText(settingsFilePath));
+            return JsonConvert.DeserializeObject<SettingsFile>(File.ReadAllText(settingsFilePath)) ?? new SettingsFile();
         }
 
         private class SettingsFile
