@@ -42,7 +42,7 @@ namespace Domain.Tests
         public void MissingKeysUnknownLanguagesAndFoldersFallBack()
         {
             translator.SetLanguage("tr-TR");
-            Assert.Equal("Missing {0}", translator.Translate("Missing {0}", "x"));
+            Assert.Equal("Missing x", translator.Translate("Missing {0}", "x"));
             Assert.Equal("Bad", translator.Translate("Bad", "only one"));
 
             Assert.False(translator.SetLanguage("xx-XX"));

@@ -139,7 +139,7 @@ namespace Domain.Localization
                 if (!_translations[ActiveLanguageCode].TryGetValue(text, out translation))
                 {
                     Logger.Debug("Missing translation - \"{0}\" ", text);
-                    return text; // return the same text if translation is missing
+                    return string.Format(CultureInfo.CurrentCulture, text, args); // return the same text if translation is missing
                 }
 
                 if (translation.IsNullOrEmpty()) // just in case
