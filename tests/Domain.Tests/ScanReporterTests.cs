@@ -82,7 +82,7 @@ namespace Domain.Tests
             Assert.Null(reporter.GetLatestScanReports());
 
             ScanTelemetry stats = reporter.GenerateScanStats();
-            Assert.Equal(2, stats.ScannedObjectCount);
+            Assert.Equal(14, stats.ScannedObjectCount);
             Assert.Equal(2, stats.DetectedObjectCount);
             Assert.Equal(12, stats.CleanObjectCount);
 

@@ -226,7 +226,6 @@ namespace Domain.Reporting
             try
             {
                 var scanReportFiles = Directory.GetFiles(reportDirectoryPath);
-                scanTelemetry.ScannedObjectCount = scanReportFiles.Length;
 
                 foreach (var scanReportFile in scanReportFiles)
                 {
@@ -235,6 +234,7 @@ namespace Domain.Reporting
                         var reportSerializer = new JsonSerializer();
                         var scanReport = (ScanReport)reportSerializer.Deserialize(streamReader, typeof(ScanReport));
 
+                        scanTelemetry.ScannedObjectCount += (int)scanReport.ScanInfo.ScannedObjects;
                         scanTelemetry.DetectedObjectCount += (int)scanReport.ScanInfo.DetectedObjects;
                         scanTelemetry.CleanObjectCount += (int)(scanReport.ScanInfo.ScannedObjects - scanReport.ScanInfo.DetectedObjects);
                     }
