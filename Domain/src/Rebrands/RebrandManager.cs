@@ -21,25 +21,25 @@ namespace Domain.Rebrands
 
         static RebrandManager()
         {
-            resourceManager = CreateResourceAssemblyByPartnerId(AppConfig.Global.PartnerId);
+            resourceManager = CreateResourceManagerByPartnerId(AppConfig.Global.PartnerId);
 
             if (!TryGetObject(resourceManager, "brand", out object obj) || obj == null)
-                resourceManager = CreateResourceAssemblyByPartnerId(186);
+                resourceManager = CreateResourceManagerByPartnerId(186);
 
             partnerInfo = JsonConvert.DeserializeObject<AssociateInfo>(Encoding.UTF8.GetString((byte[])resourceManager.GetObject("brand")));
         }
 
-        private static ResourceManager CreateResourceAssemblyByPartnerId(int partnerId)
+        private static ResourceManager CreateResourceManagerByPartnerId(int partnerId)
         {
             return new ResourceManager(string.Format(CultureInfo.InvariantCulture, "Domain.Rebrands.Partner{0}.Resource", partnerId), Assembly.GetExecutingAssembly());
         }
 
-        private static bool TryGetObject(this ResourceManager resourceManager, string brand, out object resourceObj)
+        private static bool TryGetObject(this ResourceManager resourceManager, string name, out object resourceObj)
         {
             resourceObj = null;
             try
             {
-                resourceObj = resourceManager.GetObject(brand);
+                resourceObj = resourceManager.GetObject(name);
                 return true;
             }
             catch (MissingManifestResourceException e)
