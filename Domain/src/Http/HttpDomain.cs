@@ -414,7 +414,7 @@ namespace Domain.Http
             bool result = false;
             dynamic userState = e.UserState;
             string address = userState.Address;
-            AutoResetEvent waiter = (AutoResetEvent)userState.Waiter;
+            AutoResetEvent waiter = userState.Waiter;
             try
             {
                 if (e.Cancelled)

@@ -30,26 +30,26 @@ namespace Domain.Http
             Logger.Debug("Default WebRequest settings is setting for WebClientDecorator...");
 
             // Add default settings to web request
-            WebRequest request = base.GetWebRequest(address);
+            HttpWebRequest request = (HttpWebRequest)base.GetWebRequest(address);
 
             // HTTP connection keep alive enabling
-            ((HttpWebRequest)request).KeepAlive = true;
-            ((HttpWebRequest)request).Accept = "*/*";
+            request.KeepAlive = true;
+            request.Accept = "*/*";
             
             // User agent is setted according to system settings
-            ((HttpWebRequest)request).UserAgent = this.ReadSystemUserAgent();
-            ((HttpWebRequest)request).AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
-            ((HttpWebRequest)request).AllowAutoRedirect = true;
+            request.UserAgent = this.ReadSystemUserAgent();
+            request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
+            request.AllowAutoRedirect = true;
             
             // Bypass cache for the create a new request
-            ((HttpWebRequest)request).CachePolicy = new RequestCachePolicy(RequestCacheLevel.BypassCache);
+            request.CachePolicy = new RequestCachePolicy(RequestCacheLevel.BypassCache);
             
             // Send the default credentials of the current user
-            ((HttpWebRequest)request).UseDefaultCredentials = true;
-            ((HttpWebRequest)request).Expect = "";
+            request.UseDefaultCredentials = true;
+            request.Expect = "";
             
             // Send the request body without waiting for a 100-Continue acknowledgement
-            ((HttpWebRequest)request).ServicePoint.Expect100Continue = false;
+            request.ServicePoint.Expect100Continue = false;
 
             return request;
         }

@@ -87,8 +87,7 @@ namespace Domain.License
         {
             try
             {
-                var json = JsonConvert.DeserializeObject<LicenseInfo>(licenseResult);
-                return json;
+                return JsonConvert.DeserializeObject<LicenseInfo>(licenseResult);
             }
             catch (Exception e)
             {

@@ -158,7 +158,7 @@ namespace Domain.Reporting
                 }
 
                 Logger.Info("Getting top {0} scan reports...", takeCount.Value);
-                files = files.Take(takeCount.Value).ToList();;
+                files = files.Take(takeCount.Value).ToList();
 
                 foreach (var file in files)
                 {

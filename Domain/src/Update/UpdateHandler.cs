@@ -157,7 +157,7 @@ namespace Domain.Update
 			{
 				Logger.Warn("Update scheduled task could not be run. Trying to run ourself as administrator to update.");
 
-				var exitCode = 1;
+				var exitCode = UPDATE_FAILED_CODE;
 				var output = string.Empty;
 				var result = Common.Helpers.Utils.RunProcess(GetSetupFilePath(versionInfo.LatestVersion), versionInfo.Params, out exitCode, out output, true, true);
 
@@ -421,11 +421,11 @@ namespace Domain.Update
 			}
 		}
 
-		private bool CreateSetupFileOnDisk(string setupfullPath, byte[] file, string version)
+		private bool CreateSetupFileOnDisk(string setupFullPath, byte[] file, string version)
 		{
 			try
 			{
-				using (var stream = Common.Helpers.Utils.CreateFile(setupfullPath))
+				using (var stream = Common.Helpers.Utils.CreateFile(setupFullPath))
 				{
 					stream.Write(file, 0, file.Length);
 				}
